@@ -69,6 +69,14 @@ public class GameState : MonoBehaviourHelper {
 		StartJourney (2.75f);
 	}
 
+	void Update () {
+		// The journey ends once the character reaches the current map's place, unless a stage is
+		// still unfinished there.
+		if ((!CurrentEventStage || CurrentEventStage.StageFinished) && CurrentPlaceBound.Contains (GlobalGameCharacter.transform.position)) {
+			EndJourney (0.5f);
+		}
+	}
+
 	public void SetNextStage(int MapID, float DelayLookAtTime) {
 		// Repeated calls with the current map do nothing, so they cause no extra save or music
 		// restart.

@@ -13,6 +13,7 @@ public class StoryObjectManager : MonoBehaviour {
 	void Start () 
     {
         fadeout.FadeOut();
+        gamecharacter.StopInputAndResetIn(fadeout.FadeOutTime);
 	}
 
     public void StartVolumeDown()

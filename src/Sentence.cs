@@ -1,0 +1,5 @@
+[System.Serializable]
+public class Sentence {
+	public string Content;
+	public float PostDelayTime;
+}

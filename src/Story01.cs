@@ -1,0 +1,35 @@
+using UnityEngine;
+
+/// <summary>
+/// The story door of a story zone: it opens only while the ghost points the way, and opening it
+/// finishes the story event.
+/// </summary>
+public class Story01 : OpenableObject {
+	[HideInInspector]
+	public bool StoryEventFinished;
+
+	void Start () {
+		Anim = GetComponent<Animator> ();
+		ObjectSFX = GetComponent<AudioSource> ();
+	}
+
+	public override void TryOpen () {
+		WillOpen = GlobalGhostGirl.IsReadyForStoryDoor ();
+		base.TryOpen ();
+		if (IsOpen) {
+			StoryEventFinished = true;
+		}
+	}
+
+	void OnTriggerEnter (Collider other) {
+		if (other.name == "Player") {
+			PlayerInFront = true;
+		}
+	}
+
+	void OnTriggerExit (Collider other) {
+		if (other.name == "Player") {
+			PlayerInFront = false;
+		}
+	}
+}
