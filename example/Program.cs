@@ -24,6 +24,7 @@ public static class Commands
         World.Reset();
         Scenes.Register();
         World.LoadScene(0);
+        World.Step();
     }
 
     public static void Execute(string line)
@@ -128,7 +129,7 @@ public static class Commands
             case IEnumerable e: return "[" + string.Join(", ", e.Cast<object>().Select(v => Format(v, depth + 1))) + "]";
         }
         Type t = value.GetType();
-        if (t.IsClass && depth < 2)
+        if (t.IsClass && depth < 3)
             return "{" + string.Join(", ", t.GetFields().Select(f => $"{f.Name}={Format(f.GetValue(value), depth + 1)}")) + "}";
         return value.ToString();
     }

@@ -300,10 +300,10 @@ public static class Scenes
         return doors;
     }
 
-    // The ending sits at door 0 with a trigger and the light that InitEnding brings up.
-    static T Ending<T>(GameObject root, EventGround ground, Vector3 at) where T : EndingBehaviour
+    // The ending sits at door 0 (and moves with it) with a trigger and the light that InitEnding brings up.
+    static T Ending<T>(EventGround ground, GameObject door0) where T : EndingBehaviour
     {
-        GameObject go = Obj("Ending", root, at.x, at.y, at.z - 1f);
+        GameObject go = Obj("Ending", door0, 0f, 0f, -1f);
         Box(go, 2f);
         Sound(go);
         Lamp(go, "DoorLight", 0f);
@@ -350,7 +350,7 @@ public static class Scenes
         girlDoor.Mind3 = mind1;
         menDoor.GirlDoorTransform = Obj("GirlDoorLeaf", girlDoorObj);
         ground.Openables = new OpenableObject[] { menDoor, girlDoor };
-        Ending<Stage1EndingBehaviour>(root, ground, girlDoorObj.transform.localPosition);
+        Ending<Stage1EndingBehaviour>(ground, girlDoorObj);
         return root;
     }
 
@@ -359,7 +359,7 @@ public static class Scenes
         GameObject root = EventGroundRoot("DoorStage2Puzzle", EventGround.State.Puzzle, out EventGround ground);
         DoorStage2[] doors = DoorRow<DoorStage2>(root, ground, 6);
         for (int i = 0; i < doors.Length; i++) { doors[i].ID = i; doors[i].GroundOwner = ground; }
-        Ending<DoorStage2EndingBehaviour>(root, ground, doors[0].transform.parent.localPosition);
+        Ending<DoorStage2EndingBehaviour>(ground, doors[0].gameObject);
         return root;
     }
 
@@ -375,7 +375,7 @@ public static class Scenes
             doors[i].FootStepComp = steps.AddComponent<FootstepGenerator>();
             doors[i].FootStepComp.PS = steps.AddComponent<ParticleSystem>();
         }
-        Ending<FootstepEndingBehaviour>(root, ground, doors[0].transform.parent.localPosition);
+        Ending<FootstepEndingBehaviour>(ground, doors[0].gameObject);
         return root;
     }
 
@@ -404,7 +404,7 @@ public static class Scenes
         trigger.shadowmaker = Lamp(switchObj, "SwitchLight", 0f);
         trigger.HighwayComp = highway;
         trigger.TurnOnSwitchClip = new AudioClip("SwitchOn");
-        Ending<HighwayEnding>(root, ground, doors[0].transform.parent.localPosition);
+        Ending<HighwayEnding>(ground, doors[0].gameObject);
         return root;
     }
 
@@ -416,7 +416,7 @@ public static class Scenes
         for (int i = 0; i < doors.Length; i++) { doors[i].ID = i; doors[i].GroundOwner = ground; doors[i].PuzzleSystem = system; }
         system.Doors = doors;
         system.CharacterTextures = Enumerable.Range(0, doors.Length).Select(i => new Texture { name = "DoorTexture" + i }).ToArray();
-        SetField(Ending<LookAtMeEndingBehaviour>(root, ground, doors[0].transform.parent.localPosition), "PuzzleSystem", system);
+        SetField(Ending<LookAtMeEndingBehaviour>(ground, doors[0].gameObject), "PuzzleSystem", system);
         return root;
     }
 
@@ -449,7 +449,7 @@ public static class Scenes
         PuzzleHelper helper = Obj("RainHelper", root).AddComponent<PuzzleHelper>();
         helper.System = system;
         helper.GroundOwner = ground;
-        RainEndingBehaviour ending = Ending<RainEndingBehaviour>(root, ground, doors[0].transform.parent.localPosition);
+        RainEndingBehaviour ending = Ending<RainEndingBehaviour>(ground, doors[0].gameObject);
         ending.PuzzlePointer = system;
         ending.EndText = endText;
         return root;

@@ -32,6 +32,7 @@ namespace UnityEngine
         /// <summary>Empties the world: no objects, time 0, no keys held, no scene builders.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects.ToList()) DestroyNow(go);
             objects.Clear(); pendingDestroys.Clear(); invokes.Clear(); coroutines.Clear(); timers.Clear();
             builders.Clear(); touching.Clear(); LeanTween.tweens.Clear(); Input.Clear();
             pendingLoad = -1; loading = false; QuitRequested = false;

@@ -1,0 +1,40 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class StoryRoomTests : GameTest
+{
+    [Fact]
+    public void TheFinalObjectWaitsForTheOthersThenEndsIntoTheForest()
+    {
+        World.LoadScene(2);
+        Play("wait 2.5\nhold W 0.5");
+        Assert.True(Named("Player").transform.position.z > 1f);
+        Play("goto Bed\npress Space");
+        Assert.False(Get<HUDStoryObject>("Bed").IsCompleted);
+        Assert.DoesNotContain("Going to Sleep", Get<Text>("BedMessage").text);
+
+        Play("goto Desk\npress Space");
+        Assert.True(Get<HUDStoryObject>("Desk").IsCompleted);
+        Assert.Equal(CSFHIAnimableState.Appeared, Get<InterfaceAnimManager>("DeskPanel").currentState);
+        // Leaving hides the panel after 0.75 s.
+        Play("goto 0 0\nwait 0.5");
+        Assert.Equal(CSFHIAnimableState.Appeared, Get<InterfaceAnimManager>("DeskPanel").currentState);
+        Play("wait 0.5");
+        Assert.Equal(CSFHIAnimableState.Disappeared, Get<InterfaceAnimManager>("DeskPanel").currentState);
+
+        Play("goto Window\npress Space\ngoto Bed\npress Space");
+        Text message = Get<Text>("BedMessage");
+        Assert.Contains("Going to Sleep", message.text);
+        Play("wait 4");
+        Assert.Contains("Someone is\nconnecting", message.text);
+        Assert.True(Get<AudioSource>("StoryObjectManager").volume < 1f);
+        Play("wait 0.5");
+        Assert.True(Get<Camera>("GlitchCam1").enabled || Get<Camera>("GlitchCam2").enabled);
+        Play("wait 4.5");
+        Assert.Equal(3, Application.loadedLevel);
+        // The forest saves a new game on its start.
+        Assert.Contains("\"SceneID\":3,\"ProgressID\":0", File.ReadAllText(SaveFile));
+    }
+}
