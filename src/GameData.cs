@@ -35,7 +35,6 @@ public class GameData : MonoBehaviour {
 			return;
 		}
 		LocalCopyOfData = JsonUtility.FromJson<GameCacheData> (File.ReadAllText (SavePath));
-		CurrentProgressID = LocalCopyOfData.ProgressID;
 		DebuggingPuzzle = false;
 		IsDataLoaded = true;
 	}

@@ -101,6 +101,9 @@ public class PuzzleTests : GameTest
         Assert.Null(Named("Minds"));
         Play("goto MenDoor\npress Space\nwait 1");
         Assert.True(Named("Minds").activeSelf);
+        // A mind that is not ready yet stays where it is.
+        Play("goto MindSource2\npress Space\ngoto 0 74");
+        Assert.Equal("Minds", Named("MindSource2").transform.parent.name);
 
         Transform leaf = Named("GirlDoorLeaf").transform;
         float[] angles = { 345f, 333f, 282f };
