@@ -98,6 +98,8 @@ public class ForestTests : GameTest
         Play("wait 1");
         Assert.Equal(1, Count("plays PuzzleMain"));
         Assert.False(Get<Animator>("GhostGirl").GetBool("Pointing"));
+        ParticleSystem energy = The<GameState>().PropEnergyArray[0].GetComponentInChildren<ParticleSystem>();
+        Assert.Equal(12f, energy.emission.rateOverTime.constant);
 
         OpenDoors(0, 1, 2, 3, 4, 5);
         Play("wait 5\ngoto Door0\nwait 0.5");
@@ -106,6 +108,7 @@ public class ForestTests : GameTest
         Assert.Equal(MapState.Beated, The<PuzzleData>().EventInfos[1].State);
         Assert.Contains("\"ProgressID\":2", File.ReadAllText(SaveFile));
         Assert.Equal(1, Count("AnimalSound plays"));
+        Assert.Equal(4f, energy.emission.rateOverTime.constant);
         Play("wait 2.5");
         Assert.True(Get<Animator>("GhostGirl").GetBool("Pointing"));
         Assert.Equal(1, Count("plays PuzzleMain"));
@@ -151,8 +154,8 @@ public class ForestTests : GameTest
         ParticleSystem butterflies = Get<ParticleSystem>("Butterflies0");
         Assert.False(butterflies.main.loop);
         Assert.True(Get<ParticleSurfCurve>("Butterflies0").CurveVelMulti > 0f);
-        Assert.True(butterflies.velocityOverLifetime.y.constant > 0f);
         Play("wait 5");
+        Assert.Equal(2f * Get<ParticleSurfCurve>("Butterflies0").CurveVelMulti, butterflies.velocityOverLifetime.y.constant, 3);
         Assert.Equal("CameraTarget", The<CameraFollow>().Follow.name);
         Assert.True(Get<Light>("TreeLight").intensity < 0.2f);
     }
