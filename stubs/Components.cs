@@ -55,7 +55,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { bools[name] = value; }
         public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
         public void SetTrigger(string name) { triggers[name] = triggers.TryGetValue(name, out int n) ? n + 1 : 1; }
     }
 
@@ -170,17 +169,14 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force }
-
     public class Rigidbody : Component
     {
         public bool useGravity = true;
-        public float mass = 1f;
         public float drag;
         public Vector3 velocity = Vector3.zero;
 
         // No gravity is simulated; a force changes the velocity for one physics step.
-        public void AddForce(Vector3 force) { velocity += force * (Time.fixedDeltaTime / mass); }
+        public void AddForce(Vector3 force) { velocity += force * Time.fixedDeltaTime; }
     }
 
     public enum ParticleSystemCurveMode { Constant, TwoConstants }

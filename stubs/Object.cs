@@ -70,7 +70,6 @@ namespace UnityEngine
 
         internal GameObject Root => transform.parent ? transform.root.gameObject : this;
         internal bool InScene => !destroyed && !Root.isPrefab;
-        public GameObject gameObject => this;
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => activeSelfFlag && (!transform.parent || transform.parent.gameObject.activeInHierarchy);
 
@@ -151,7 +150,6 @@ namespace UnityEngine
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
@@ -169,7 +167,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => World.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => World.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => World.invokes.RemoveAll(i => i.owner == this);
-        public void CancelInvoke(string methodName) => World.invokes.RemoveAll(i => i.owner == this && i.method.Name == methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine) => World.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
@@ -188,7 +185,6 @@ namespace UnityEngine
 
         public Transform root => parentTransform ? parentTransform.root : this;
         public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         // Setting the parent keeps the world position and rotation, as the parent property does.

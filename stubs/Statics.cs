@@ -15,7 +15,7 @@ namespace UnityEngine
         public static float fixedDeltaTime => 0.02f;
     }
 
-    public enum KeyCode { None, Space, A, D, M, N, S, W }
+    public enum KeyCode { Space, A, D, M, N, S, W }
 
     /// <summary>Keys are pressed and released by the host through World.KeyDown and World.KeyUp.</summary>
     public static class Input

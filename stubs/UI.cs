@@ -19,8 +19,5 @@ namespace UnityEngine.UI
         public string text = "";
     }
 
-    public class Image : Graphic
-    {
-        public Sprite sprite;
-    }
+    public class Image : Graphic { }
 }

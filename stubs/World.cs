@@ -44,7 +44,7 @@ namespace UnityEngine
         /// <summary>Keeps an object out of the scene as a prefab: no messages, no triggers, not found.</summary>
         public static T MakePrefab<T>(T go) where T : Object { Object.GameObjectOf(go).isPrefab = true; return go; }
 
-        public static IEnumerable<GameObject> SceneObjects() => objects.Where(g => g.InScene).ToList();
+        internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => g.InScene).ToList();
 
         public static void KeyDown(KeyCode key) { Input.held.Add(key); Input.down.Add(key); }
         public static void KeyUp(KeyCode key) { Input.held.Remove(key); Input.up.Add(key); }
