@@ -310,7 +310,7 @@ namespace UnityEngine
                 bool engine = t.Assembly == typeof(World).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    bool serialized = !f.IsNotSerialized && (engine || f.IsPublic || f.IsDefined(typeof(SerializeField)));
+                    bool serialized = !f.IsDefined(typeof(NonSerializedAttribute)) && (engine || f.IsPublic || f.IsDefined(typeof(SerializeField)));
                     if (serialized && !f.IsInitOnly) f.SetValue(dst, Remap(f.GetValue(src), map));
                 }
             }
