@@ -43,30 +43,22 @@ public class GameData : MonoBehaviour {
 		LocalCopyOfData.SceneID = Application.loadedLevel;
 		LocalCopyOfData.ProgressID = CurrentProgressID;
 
-		ThirdPersonCharacter boy = FindObjectOfType<ThirdPersonCharacter> ();
-		if (boy) {
-			Vector3 p = boy.transform.position;
-			LocalCopyOfData.BoyPosX = p.x;
-			LocalCopyOfData.BoyPosY = p.y;
-			LocalCopyOfData.BoyPosZ = p.z;
-		}
-		GhostGirl girl = FindObjectOfType<GhostGirl> ();
-		if (girl) {
-			Vector3 p = girl.transform.position;
-			LocalCopyOfData.GirlPosX = p.x;
-			LocalCopyOfData.GirlPosY = p.y;
-			LocalCopyOfData.GirlPosZ = p.z;
-		}
-		CameraFollow cam = FindObjectOfType<CameraFollow> ();
-		if (cam) {
-			Vector3 p = cam.transform.position;
-			LocalCopyOfData.CameraPositionX = p.x;
-			LocalCopyOfData.CameraPositionY = p.y;
-			LocalCopyOfData.CameraPositionZ = p.z;
-		}
+		KeepPosition (FindObjectOfType<ThirdPersonCharacter> (), ref LocalCopyOfData.BoyPosX, ref LocalCopyOfData.BoyPosY, ref LocalCopyOfData.BoyPosZ);
+		KeepPosition (FindObjectOfType<GhostGirl> (), ref LocalCopyOfData.GirlPosX, ref LocalCopyOfData.GirlPosY, ref LocalCopyOfData.GirlPosZ);
+		KeepPosition (FindObjectOfType<CameraFollow> (), ref LocalCopyOfData.CameraPositionX, ref LocalCopyOfData.CameraPositionY, ref LocalCopyOfData.CameraPositionZ);
 
 		Directory.CreateDirectory (Application.persistentDataPath);
 		File.WriteAllText (SavePath, JsonUtility.ToJson (LocalCopyOfData));
+	}
+
+	// A position is kept only when the scene has that object.
+	static void KeepPosition (Component owner, ref float x, ref float y, ref float z) {
+		if (owner) {
+			Vector3 p = owner.transform.position;
+			x = p.x;
+			y = p.y;
+			z = p.z;
+		}
 	}
 
 	public void ResetData () {

@@ -38,6 +38,7 @@ public class MenuAndSaveTests : GameTest
     {
         StartAtMap(1);
         Play("goto 3 110");
+        Named("GhostGirl").transform.position = new Vector3(-2f, 0f, 105f);
         The<GameState>().SetNextStage(2, 1f);
         Assert.True(File.Exists(SaveFile));
 
@@ -50,6 +51,7 @@ public class MenuAndSaveTests : GameTest
         Assert.Equal(MapState.Beated, The<PuzzleData>().EventInfos[1].State);
         Assert.Equal(MapState.NotBeated, The<PuzzleData>().EventInfos[2].State);
         Assert.Equal(new Vector3(3f, 0f, 110f), Named("Player").transform.position);
+        Assert.Equal(new Vector3(-2f, 0f, 105f), Named("GhostGirl").transform.position);
 
         Application.LoadLevel(0);
         Play("wait 0.1\nclick Reset");
