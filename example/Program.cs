@@ -54,6 +54,7 @@ public static class Commands
             }
         }
         catch (CommandError e) { World.Out.WriteLine(e.Message); }
+        catch (IndexOutOfRangeException) { World.Out.WriteLine($"missing argument: {line.Trim()}"); }
     }
 
     public static void Press(KeyCode key)
