@@ -38,7 +38,7 @@ public class HighwayTrigger : MonoBehaviourHelper {
 			PlayTurnOnSound ();
 			// Stops any running fade so enter and exit fades never fight over _RimPower and the
 			// light.
-			StopCoroutine ("ChangeColor");
+			StopAllCoroutines ();
 			// Fades rim power to 35 and the light to 5 over about 1/3s at damping 3.
 			StartCoroutine (ChangeColor (3f, 35f, true));
 		}
@@ -50,7 +50,7 @@ public class HighwayTrigger : MonoBehaviourHelper {
 			CharacterController.InHighwayTrigger = false;
 			// Short delay so Highway.Update does not restart the sound in the same frame.
 			Invoke ("StopMoveSound", 0.1f);
-			StopCoroutine ("ChangeColor");
+			StopAllCoroutines ();
 			StartCoroutine (ChangeColor (3f, 2f, false));
 		}
 	}

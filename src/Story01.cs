@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The story door of a story zone: it opens only while the ghost points the way, and opening it
-/// finishes the story event.
+/// The story door of a story zone: it opens as any door does, and opening it finishes the story
+/// event.
 /// </summary>
 public class Story01 : OpenableObject {
 	[HideInInspector]
@@ -14,7 +14,6 @@ public class Story01 : OpenableObject {
 	}
 
 	public override void TryOpen () {
-		WillOpen = GlobalGhostGirl.IsReadyForStoryDoor ();
 		base.TryOpen ();
 		if (IsOpen) {
 			StoryEventFinished = true;

@@ -170,9 +170,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => World.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        // In Unity a name stops only coroutines started by that name; no script starts one by name,
-        // so this stops nothing, as it does there.
-        public void StopCoroutine(string methodName) { }
+        public void StopAllCoroutines() { foreach (Coroutine co in World.coroutines) if (co.owner == this) co.done = true; }
     }
 
     public class Transform : Component, IEnumerable

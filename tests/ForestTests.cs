@@ -115,6 +115,19 @@ public class ForestTests : GameTest
     }
 
     [Fact]
+    public void AnOldMapsEndingKeepsTheCurrentMapAndTheSave()
+    {
+        StartAtMap(2);
+        ArriveAtMap(1);
+        OpenDoors(0, 1, 2, 3, 4, 5);
+        Play("wait 5\ngoto Door0\nwait 3");
+        Assert.Equal(2, The<GameState>().CurrentMapID);
+        Assert.Equal(MapState.NotBeated, The<PuzzleData>().EventInfos[2].State);
+        Assert.False(File.Exists(SaveFile));
+        Assert.False(Named("EventGirl"));
+    }
+
+    [Fact]
     public void CameraTurnsAtMost22DegreesEasesBackAndFollowsZones()
     {
         World.LoadScene(3);

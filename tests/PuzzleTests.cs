@@ -70,6 +70,20 @@ public class PuzzleTests : GameTest
     }
 
     [Fact]
+    public void AQuickStepOnAndOffTheSwitchLeavesTheSlideOffAndAWalks()
+    {
+        StartAtMap(3);
+        ArriveAtMap(3);
+        float start = Named("DoorRow0").transform.position.z;
+        // Off the switch before its fade-in is over: the fade-out stops the fade-in.
+        Play("goto HighwaySwitch\nwait 0.1\ngoto 0 300\nwait 0.26");
+        Assert.False(The<ThirdPersonUserControl>().InHighwayTrigger);
+        Play("hold A 0.5");
+        Assert.True(Named("Player").transform.position.x < -1f);
+        Assert.Equal(start, Named("DoorRow0").transform.position.z);
+    }
+
+    [Fact]
     public void LookAtMeDoorsShowTheirTextureAndReshuffleAfterAWrongDoor()
     {
         StartAtMap(4);
@@ -168,5 +182,17 @@ public class PuzzleTests : GameTest
         Assert.True(Get<Story01>("StoryDoor").StoryEventFinished);
         Play("goto 0 500\nwait 0.1\ngoto 0 540\nwait 1");
         Assert.False(zone.isPlaying);
+    }
+
+    [Fact]
+    public void StoryDoorOpensAfterTheGhostHasComeToRest()
+    {
+        StartAtMap(6);
+        ArriveAtMap(6);
+        Assert.False(Get<Animator>("GhostGirl").GetBool("Pointing"));
+        Play("goto StoryDoor\npress Space\nwait 1");
+        Story01 door = Get<Story01>("StoryDoor");
+        Assert.True(door.IsOpen);
+        Assert.True(door.StoryEventFinished);
     }
 }
