@@ -30,7 +30,7 @@ public static class Commands
     public static void Execute(string line)
     {
         string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 0 || words[0].StartsWith("#")) return;
+        if (words.Length == 0) return;
         string rest = words.Length > 1 ? words[1].Trim() : "";
         try
         {

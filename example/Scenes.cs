@@ -125,7 +125,8 @@ public static class Scenes
     {
         GameObject readerObj = Obj("ScriptReader");
         readerObj.AddComponent<TextMesh>();
-        Sound(readerObj, "OpeningMusic").loop = true;
+        AudioSource music = Sound(readerObj, "OpeningMusic");
+        music.loop = music.playOnAwake = true;
         ScriptReader reader = readerObj.AddComponent<ScriptReader>();
         reader.SFXSource = Sound(Obj("DialogueSFX"));
         reader.SFXs = Clips("ConfirmChoice", "ShowSentence", "HideSentence", "SelectRight", "SelectLeft");
@@ -170,7 +171,7 @@ public static class Scenes
         GameObject managerObj = Obj("StoryObjectManager");
         StoryObjectManager manager = managerObj.AddComponent<StoryObjectManager>();
         manager.audio = Sound(managerObj, "RoomMusic");
-        manager.audio.loop = true;
+        manager.audio.loop = manager.audio.playOnAwake = true;
         manager.fadein = Fader("ScreenFadeIn", 0f, 2f, false).GetComponent<ScreenFader>();
         manager.fadeout = Fader("ScreenFadeOut", 1f, 2f, true).GetComponent<ScreenFader>();
         manager.gamecharacter = player.GetComponent<ThirdPersonCharacter>();
@@ -268,7 +269,7 @@ public static class Scenes
         }
         generator.GeneralPool = Pool("GeneralPool", GeneralGround());
         generator.PuzzlePool = Pool("PuzzlePool", MindsPuzzle(), DoorStage2Puzzle(), FootstepPuzzle(), HighwayPuzzle(),
-            LookAtMePuzzle(character), RainPuzzle(endText), FlashbackGround());
+            LookAtMePuzzle(), RainPuzzle(endText), FlashbackGround());
         generator.EventPool = Pool("EventPool", ButterflyTree(), CameraZone("HighCameraZone", CameraAnimator.State.High),
             CameraZone("LowCameraZone", CameraAnimator.State.Low));
     }
@@ -408,7 +409,7 @@ public static class Scenes
         return root;
     }
 
-    static GameObject LookAtMePuzzle(ThirdPersonCharacter character)
+    static GameObject LookAtMePuzzle()
     {
         GameObject root = EventGroundRoot("LookAtMePuzzle", EventGround.State.Puzzle, out EventGround ground);
         LookAtMeSystem system = Obj("LookAtMeSystem", root).AddComponent<LookAtMeSystem>();
@@ -466,7 +467,7 @@ public static class Scenes
         ground.Openables = new OpenableObject[] { door };
         GameObject zone = Obj("StoryZone", root, 0f, 0f, -12f);
         Box(zone, 24f);
-        Sound(zone);
+        Sound(zone).loop = true;
         zone.AddComponent<StorySoundHandler>().Door = door;
         return root;
     }

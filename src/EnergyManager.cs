@@ -26,7 +26,6 @@ public class EnergyManager : MonoBehaviourHelper {
 
 	void SetEmissionRate (float rate) {
 		foreach (GameObject prop in GlobalGameState.PropEnergyArray) {
-			if (!prop) continue;
 			foreach (ParticleSystem ps in prop.GetComponentsInChildren<ParticleSystem> ()) {
 				ParticleSystem.EmissionModule emission = ps.emission;
 				emission.rateOverTime = rate;

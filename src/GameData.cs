@@ -51,14 +51,11 @@ public class GameData : MonoBehaviour {
 		File.WriteAllText (SavePath, JsonUtility.ToJson (LocalCopyOfData));
 	}
 
-	// A position is kept only when the scene has that object.
 	static void KeepPosition (Component owner, ref float x, ref float y, ref float z) {
-		if (owner) {
-			Vector3 p = owner.transform.position;
-			x = p.x;
-			y = p.y;
-			z = p.z;
-		}
+		Vector3 p = owner.transform.position;
+		x = p.x;
+		y = p.y;
+		z = p.z;
 	}
 
 	public void ResetData () {

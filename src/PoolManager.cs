@@ -16,7 +16,7 @@ public class PoolManager : MonoBehaviour {
 	/// </summary>
 	public GameObject GetAsset (int id) {
 		GameObject asset;
-		if (!Assets.TryGetValue (id, out asset) || !asset) {
+		if (!Assets.TryGetValue (id, out asset)) {
 			asset = Instantiate (Prefabs[id]);
 			Assets[id] = asset;
 		}
@@ -28,7 +28,7 @@ public class PoolManager : MonoBehaviour {
 	/// A free ground instance, made from a random prefab when none is free.
 	/// </summary>
 	public GameObject GetAsset () {
-		GameObject ground = Grounds.Find (g => g && !g.activeSelf);
+		GameObject ground = Grounds.Find (g => !g.activeSelf);
 		if (!ground) {
 			ground = Instantiate (Prefabs[Random.Range (0, Prefabs.Length)]);
 			Grounds.Add (ground);

@@ -20,6 +20,8 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
+        /// <summary>Plays when the object wakes, as in Unity; off unless the scene sets it (Unity's default is on).</summary>
+        public bool playOnAwake;
         [NonSerialized] bool playing;
         [NonSerialized] float startedAt;
         [NonSerialized] int playToken;

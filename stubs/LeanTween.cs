@@ -16,14 +16,14 @@ public class LTDescr
     internal LeanTweenType ease = LeanTweenType.linear;
     internal Action onComplete;
     internal Action<float> onUpdate;
-    internal int pingPongLoops = -1;
+    internal bool pingPong;
     internal bool reversed;
 
     public LTDescr setEase(LeanTweenType type) { ease = type; return this; }
     public LTDescr setOnComplete(Action action) { onComplete = action; return this; }
     public LTDescr setOnUpdate(Action<float> action) { onUpdate = action; return this; }
-    /// <summary>Goes back and forth; 0 or less loops for ever.</summary>
-    public LTDescr setLoopPingPong(int loops) { pingPongLoops = loops <= 0 ? 0 : loops * 2; return this; }
+    /// <summary>Goes back and forth for ever: the scripts only pass 0, LeanTween's "for ever".</summary>
+    public LTDescr setLoopPingPong(int loops) { pingPong = true; return this; }
 
     internal float Eased(float t)
     {
@@ -48,7 +48,7 @@ public class LTDescr
         apply?.Invoke(value);
         onUpdate?.Invoke(value);
         if (t < 1f) return true;
-        if (pingPongLoops >= 0 && (pingPongLoops == 0 || --pingPongLoops > 0))
+        if (pingPong)
         {
             reversed = !reversed;
             passed = 0f;

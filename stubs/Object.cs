@@ -29,7 +29,6 @@ namespace UnityEngine
         public override string ToString() => $"{name} ({GetType().Name})";
 
         public static T Instantiate<T>(T original) where T : Object => (T)World.Clone(original);
-        public static Object Instantiate(Object original) => World.Clone(original);
 
         // Destroy waits for the end of the frame; DestroyImmediate acts at once.
         public static void Destroy(Object obj) { if (obj) World.pendingDestroys.Add(obj); }
@@ -226,7 +225,7 @@ namespace UnityEngine
             set => localRotation = parentTransform ? Quaternion.Inverse(parentTransform.rotation) * value : value;
         }
 
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
+        public Vector3 localEulerAngles => localRotation.eulerAngles;
         public Vector3 forward => rotation * Vector3.forward;
     }
 }

@@ -114,6 +114,7 @@ namespace UnityEngine
         internal static void Awake(Component c)
         {
             if (c is MonoBehaviour b && !b.awoken && !b.destroyed) { b.awoken = true; Send(b, "Awake"); }
+            if (c is AudioSource a && a.playOnAwake) a.Play();
         }
 
         internal static void AwakeHierarchy(GameObject go)
@@ -197,7 +198,6 @@ namespace UnityEngine
             catch (Exception e) { co.done = true; ReportError(co.owner, "coroutine", e); return; }
             co.resumeFrame = Time.frameCount + 1;
             co.resumeAt = co.routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0f;
-            co.waitFor = co.routine.Current as Coroutine;
         }
 
         static void RunCoroutines()
@@ -206,7 +206,6 @@ namespace UnityEngine
             {
                 if (co.done || co.owner.destroyed) { co.done = true; continue; }
                 if (Time.frameCount < co.resumeFrame || Time.time + 1e-4f < co.resumeAt) continue;
-                if (co.waitFor != null && !co.waitFor.done) continue;
                 Advance(co);
             }
             coroutines.RemoveAll(c => c.done);
@@ -326,10 +325,6 @@ namespace UnityEngine
                     var array = (Array)a.Clone();
                     for (int i = 0; i < a.Length; i++) array.SetValue(Remap(a.GetValue(i), map), i);
                     return array;
-                case IList list when value.GetType().IsGenericType:
-                    var copy = (IList)Activator.CreateInstance(value.GetType());
-                    foreach (object item in list) copy.Add(Remap(item, map));
-                    return copy;
                 default: return value;
             }
         }
@@ -358,6 +353,5 @@ namespace UnityEngine
         internal bool done;
         internal int resumeFrame;
         internal float resumeAt;
-        internal Coroutine waitFor;
     }
 }

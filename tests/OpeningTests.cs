@@ -7,6 +7,7 @@ public class OpeningTests : GameTest
     public void SentencesWaitForAChoiceAndTheLastOneLoadsTheStoryRoom()
     {
         Play("click Start\nwait 6");
+        Assert.Equal(1, Count("ScriptReader plays OpeningMusic"));
         TextMesh display = Get<TextMesh>("ScriptReader");
         Assert.Equal(Scenes.Dialogue[0].text, display.text);
 

@@ -164,19 +164,24 @@ public class PuzzleTests : GameTest
     public void StoryZoneSoundWaitsForTheGhostFadesAtTheDoorAndStopsOnceItIsOpened()
     {
         StartAtMap(6);
-        AudioSource zone = null;
         Play("goto 0 500\nwait 0.1");
         The<GhostGirl>().StartResting(0f);
         Play("wait 0.1\ngoto 0 540\nwait 0.1");
-        zone = Get<AudioSource>("StoryZone");
+        AudioSource zone = Get<AudioSource>("StoryZone");
         Assert.False(zone.isPlaying);
 
-        Play("goto 0 500\nwait 0.1");
+        // Leaving starts a fade-out even on silence; it is over before the player comes back.
+        Play("goto 0 500\nwait 2.5");
         The<GhostGirl>().StartPointing(0f);
-        Play("wait 0.1\ngoto 0 540\nwait 1");
+        Play("wait 0.1\ngoto 0 540\nwait 1.5");
         Assert.True(zone.isPlaying);
-        Play("goto StoryDoor\nwait 2.5");
+        Assert.Equal(1f, zone.volume);
+        Play("goto StoryDoor\nwait 0.2");
+        Assert.True(zone.isPlaying);
+        Assert.InRange(zone.volume, 0.5f, 0.99f);
+        Play("wait 2.5");
         Assert.False(zone.isPlaying);
+        Assert.Equal(0f, zone.volume);
 
         Play("press Space\nwait 1");
         Assert.True(Get<Story01>("StoryDoor").StoryEventFinished);

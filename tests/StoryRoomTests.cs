@@ -9,6 +9,7 @@ public class StoryRoomTests : GameTest
     public void TheFinalObjectWaitsForTheOthersThenEndsIntoTheForest()
     {
         World.LoadScene(2);
+        Assert.Equal(1, Count("StoryObjectManager plays RoomMusic"));
         Play("wait 2.5\nhold W 0.5");
         Assert.True(Named("Player").transform.position.z > 1f);
         Play("goto Bed\npress Space");
@@ -29,7 +30,8 @@ public class StoryRoomTests : GameTest
         Assert.Contains("Going to Sleep", message.text);
         Play("wait 4");
         Assert.Contains("Someone is\nconnecting", message.text);
-        Assert.True(Get<AudioSource>("StoryObjectManager").volume < 1f);
+        AudioSource music = Get<AudioSource>("StoryObjectManager");
+        Assert.True(music.isPlaying && music.volume < 1f);
         Play("wait 0.5");
         Assert.True(Get<Camera>("GlitchCam1").enabled || Get<Camera>("GlitchCam2").enabled);
         Play("wait 4.5");
