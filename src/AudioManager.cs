@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
 /// Plays background music on the AudioSource found on this object and fades volumes by coroutines;
@@ -27,6 +28,8 @@ public class AudioManager : MonoBehaviour {
     public AudioClip[] BGMs;
     public AudioClip[] SFXs;
     public AudioClip[] AnimalSounds;
+
+    Dictionary<AudioSource, Coroutine> RunningFades = new Dictionary<AudioSource, Coroutine>();
 
     public void SetBGMAndPlay(string name)
     {
@@ -89,25 +92,35 @@ public class AudioManager : MonoBehaviour {
 
     public void ToggleVolumeDown(float rate)
     {
-        StartCoroutine(VolumeDownSmoothRoutine(MainAudioSource, rate, 0.0F));
+        Fade(MainAudioSource, VolumeDownSmoothRoutine(MainAudioSource, rate, 0.0F));
     }
     public void ToggleVolumeUp(float rate)
     {
         // Music fades up to 0.575 rather than full volume.
-        StartCoroutine(VolumeUpSmoothRoutine(MainAudioSource, rate, 0.575f));
+        Fade(MainAudioSource, VolumeUpSmoothRoutine(MainAudioSource, rate, 0.575f));
     }
 
     public void ToggleAmbienceVolumeDown(float rate)
     {
-        StartCoroutine(VolumeDownSmoothRoutine(AmbientSound, rate, 0f));
+        Fade(AmbientSound, VolumeDownSmoothRoutine(AmbientSound, rate, 0f));
     }
     public void ToggleAmbienceVolumeUp(float rate)
     {
-        StartCoroutine(VolumeUpSmoothRoutine(AmbientSound, rate, 0.5f));
+        Fade(AmbientSound, VolumeUpSmoothRoutine(AmbientSound, rate, 0.5f));
     }
     public void ToggleVolumeUpWithLimit(float rate, float limit)
     {
-        StartCoroutine(VolumeUpSmoothRoutine(MainAudioSource, rate, limit));
+        Fade(MainAudioSource, VolumeUpSmoothRoutine(MainAudioSource, rate, limit));
+    }
+
+    // A new fade stops the one still running on the same source, so two fades never fight over
+    // its volume.
+    void Fade(AudioSource audio, IEnumerator routine)
+    {
+        Coroutine running;
+        if (RunningFades.TryGetValue(audio, out running))
+            StopCoroutine(running);
+        RunningFades[audio] = StartCoroutine(routine);
     }
     void VolumeDownSmoothly()
     {
@@ -160,8 +173,7 @@ public class AudioManager : MonoBehaviour {
     {
         float starttime = 0f;
         float startvolume = audio.volume;
-        // Mirror of the fade up; several fades running on one source at once will fight each other
-        // frame by frame.
+        // Mirror of the fade up.
         while (audio.volume > target)
         {
             starttime += Time.deltaTime * damping;

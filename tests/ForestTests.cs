@@ -157,6 +157,18 @@ public class ForestTests : GameTest
     }
 
     [Fact]
+    public void AMusicFadeUpStopsTheFadeDownStillRunning()
+    {
+        // The forest's start fades the music down from full volume over 2 s.
+        World.LoadScene(3);
+        Play("wait 0.5");
+        AudioManager audio = The<AudioManager>();
+        audio.ToggleVolumeUp(0.5f);
+        Play("wait 3");
+        Assert.Equal(0.575f, audio.MainAudioSource.volume);
+    }
+
+    [Fact]
     public void ButterflyTreeStingsLooksUpReleasesButterfliesAndDimsItsLight()
     {
         World.LoadScene(3);
