@@ -74,6 +74,9 @@ public class StorySoundHandler : MonoBehaviourHelper {
         // stingID indexes StoryZoneSound, so it must stay within that array.
         source.clip = GlobalGameState.StoryZoneSound[stingID];
 
+        // A new fade stops the one still running (the handler runs no other), so a fade-out does
+        // not stop the sound that this fade-in starts.
+        StopAllCoroutines();
         StartCoroutine(TurnOn(1.25f));
 
     }
@@ -81,6 +84,7 @@ public class StorySoundHandler : MonoBehaviourHelper {
 
     public void TurnOffSound()
     {
+        StopAllCoroutines();
         StartCoroutine(TurnOff(0.48f));
     }
 

@@ -170,8 +170,8 @@ public class PuzzleTests : GameTest
         AudioSource zone = Get<AudioSource>("StoryZone");
         Assert.False(zone.isPlaying);
 
-        // Leaving starts a fade-out even on silence; it is over before the player comes back.
-        Play("goto 0 500\nwait 2.5");
+        // Leaving starts a fade-out even on silence; coming back stops it.
+        Play("goto 0 500\nwait 0.5");
         The<GhostGirl>().StartPointing(0f);
         Play("wait 0.1\ngoto 0 540\nwait 1.5");
         Assert.True(zone.isPlaying);
