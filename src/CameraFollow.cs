@@ -27,6 +27,7 @@ public class CameraFollow : MonoBehaviourHelper
         // followed target turns.
         FrontVector = Follow.forward;
         DefaultRot = Quaternion.Euler(new Vector3(10, 0, 0));
+        DefaultSmooth = Smooth;
     }
 
     // Update is called once per frame
@@ -35,6 +36,7 @@ public class CameraFollow : MonoBehaviourHelper
     }
 
     Quaternion DefaultRot;
+    float DefaultSmooth;
     float camYRotValue;
 	void FixedUpdate()
     {
@@ -47,7 +49,7 @@ public class CameraFollow : MonoBehaviourHelper
         if (Input.GetKey(KeyCode.N))
         {
             // Holding N or M turns by 1.5 degrees per physics step; releasing lets it ease back in
-            // 1.5-degree steps, so an odd value may stop just short of 0.
+            // 1.5-degree steps that stop at 0.
             camYRotValue += -1.5f;
         }
         else if (Input.GetKey(KeyCode.M))
@@ -56,11 +58,11 @@ public class CameraFollow : MonoBehaviourHelper
         }
         else if (camYRotValue < 0f)
         {
-            camYRotValue += 1.5f;
+            camYRotValue = Mathf.Clamp(camYRotValue + 1.5f, -22f, 0f);
         }
         else if (camYRotValue > 0f)
         {
-            camYRotValue -= 1.5f;
+            camYRotValue = Mathf.Clamp(camYRotValue - 1.5f, 0f, 22f);
         }
         
             
@@ -93,8 +95,8 @@ public class CameraFollow : MonoBehaviourHelper
     }
     public void ResetCameraFollow()
     {
-        // Stops the previous ease so two of them do not share Smooth; an ease that is stopped
-        // early leaves Smooth below its original value.
+        // Stops the previous ease so two of them do not share Smooth; the next ease still rises to
+        // the camera's own Smooth.
         if (RunningCoroutine != null)
             StopCoroutine(RunningCoroutine);
         Follow = GlobalGameCharacter.CameraTarget.transform;
@@ -104,11 +106,11 @@ public class CameraFollow : MonoBehaviourHelper
 
     IEnumerator AnimateSmooth()
     {
-        float OriginalSmooth = Smooth;
+        float OriginalSmooth = DefaultSmooth;
         Smooth = 0;
         float i = 0.0f;
-        // Only ends once the lerp reaches OriginalSmooth; if DampingValue is 0 or Smooth is 0 at
-        // the start, this never progresses.
+        // Only ends once the lerp reaches OriginalSmooth; if DampingValue is 0, this never
+        // progresses.
         while (Smooth < OriginalSmooth)
         {
             Smooth = Mathf.Lerp(0, OriginalSmooth, i);

@@ -142,6 +142,9 @@ public class ForestTests : GameTest
         Assert.Equal("HighCameraTarget", follow.Follow.name);
         Play("goto 0 0\nwait 0.5");
         Assert.Equal("CameraTarget", follow.Follow.name);
+        // Leaving before the zone's ease was over: the ease back still rises to the full smoothing.
+        Play("wait 3");
+        Assert.Equal(3f, follow.Smooth);
     }
 
     [Fact]
