@@ -478,6 +478,7 @@ public static class Scenes
         root.tag = "EventGround";
         Box(root, 6f);
         Sound(root, "ButterflySting");
+        Sound(Obj("ButterflySound", root), "ButterflyWings");
         ButterFlyController tree = root.AddComponent<ButterFlyController>();
         tree.butterflies = Enumerable.Range(0, 3).Select(i =>
         {

@@ -10,7 +10,8 @@ public class ButterFlyController : MonoBehaviourHelper {
 	void Start () 
     {
         SoundSting = GetComponent<AudioSource>();
-        SoundFX = GetComponentInChildren<AudioSource>();
+        // The tree's own source (first in the list) is the sting; the butterflies' one is below it.
+        SoundFX = GetComponentsInChildren<AudioSource>()[1];
 	}
     
     AudioSource SoundSting;

@@ -179,6 +179,8 @@ public class ForestTests : GameTest
         Assert.Equal(1, Count("plays ButterflySting"));
         Assert.Equal("HighCameraTarget", The<CameraFollow>().Follow.name);
         Play("wait 4");
+        Assert.Equal(1, Count("plays ButterflySting"));
+        Assert.Equal(1, Count("ButterflySound plays ButterflyWings"));
         ParticleSystem butterflies = Get<ParticleSystem>("Butterflies0");
         Assert.False(butterflies.main.loop);
         Assert.True(Get<ParticleSurfCurve>("Butterflies0").CurveVelMulti > 0f);
