@@ -12,6 +12,13 @@ public class StoryRoomTests : GameTest
         Assert.Equal(1, Count("StoryObjectManager plays RoomMusic"));
         Play("wait 2.5\nhold W 0.5");
         Assert.True(Named("Player").transform.position.z > 1f);
+        // Without smoothing the camera turns to face the player at once.
+        RoomCameraFollow look = The<RoomCameraFollow>();
+        look.smooth = false;
+        Play("wait 0.02");
+        Vector3 toPlayer = (Named("Player").transform.position - look.transform.position).normalized;
+        Assert.True(Vector3.Dot(look.transform.forward, toPlayer) > 0.99f);
+        look.smooth = true;
         Play("goto Bed\npress Space");
         Assert.False(Get<HUDStoryObject>("Bed").IsCompleted);
         Assert.DoesNotContain("Going to Sleep", Get<Text>("BedMessage").text);
