@@ -59,8 +59,8 @@ public class RainEndingBehaviour : EndingBehaviour
     }
     void HIDEGHOST()
     {
-        // Deactivating this object cancels any Invoke still pending on it, so SHOWENDTEXT and
-        // TEMPENDING scheduled here need it to stay active.
+        // Deactivating this object stops its coroutines, not the Invokes still pending on it, so
+        // SHOWENDTEXT and TEMPENDING still run.
         this.gameObject.SetActive(false);
     }
     void TEMPENDING()
