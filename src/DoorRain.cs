@@ -59,8 +59,8 @@ public class DoorRain : OpenableObject
         {
             if (GroundOwner.Openables[i].IsOpen == true)
             {
-                DoorRain windo = GroundOwner.Openables[i] as DoorRain;
-                windo.Close();
+                DoorRain door = GroundOwner.Openables[i] as DoorRain;
+                door.Close();
             }
         }
     }

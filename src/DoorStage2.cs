@@ -50,8 +50,8 @@ public class DoorStage2 : OpenableObject
         {
             if (GroundOwner.Openables[i].IsOpen == true)
             {
-                DoorStage2 windo = GroundOwner.Openables[i] as DoorStage2;
-                windo.Close();
+                DoorStage2 door = GroundOwner.Openables[i] as DoorStage2;
+                door.Close();
             }
         }
     }

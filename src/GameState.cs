@@ -48,16 +48,16 @@ public class GameState : MonoBehaviourHelper {
 		}
 
 		if (GameData.Instance && GameData.Instance.IsDataLoaded) {
-			Vector3 offeest = new Vector3 (0.0f, 0.0f, 0.0f);
+			Vector3 offset = new Vector3 (0.0f, 0.0f, 0.0f);
 			// In puzzle debugging, the saved positions are offset from the current event's
 			// position, moved back 60 units on z.
 			if (GameData.Instance.DebuggingPuzzle) {
-				offeest = EventData.GetEventWorldPosition (GlobalPuzzleData.EventInfos[CurrentMapID].Coord);
-				offeest = new Vector3 (offeest.x, offeest.y, offeest.z - 60.0f);
+				offset = EventData.GetEventWorldPosition (GlobalPuzzleData.EventInfos[CurrentMapID].Coord);
+				offset = new Vector3 (offset.x, offset.y, offset.z - 60.0f);
 			}
-			GlobalGameCharacter.gameObject.transform.position = offeest + new Vector3 (GameData.Instance.LocalCopyOfData.BoyPosX, GameData.Instance.LocalCopyOfData.BoyPosY, GameData.Instance.LocalCopyOfData.BoyPosZ);
-			GlobalGhostGirl.gameObject.transform.position = offeest + new Vector3 (GameData.Instance.LocalCopyOfData.GirlPosX, GameData.Instance.LocalCopyOfData.GirlPosY, GameData.Instance.LocalCopyOfData.GirlPosZ);
-			GlobalCamera.gameObject.transform.position = offeest + new Vector3 (GameData.Instance.LocalCopyOfData.CameraPositionX,GameData.Instance.LocalCopyOfData.CameraPositionY, GameData.Instance.LocalCopyOfData.CameraPositionZ);
+			GlobalGameCharacter.gameObject.transform.position = offset + new Vector3 (GameData.Instance.LocalCopyOfData.BoyPosX, GameData.Instance.LocalCopyOfData.BoyPosY, GameData.Instance.LocalCopyOfData.BoyPosZ);
+			GlobalGhostGirl.gameObject.transform.position = offset + new Vector3 (GameData.Instance.LocalCopyOfData.GirlPosX, GameData.Instance.LocalCopyOfData.GirlPosY, GameData.Instance.LocalCopyOfData.GirlPosZ);
+			GlobalCamera.gameObject.transform.position = offset + new Vector3 (GameData.Instance.LocalCopyOfData.CameraPositionX,GameData.Instance.LocalCopyOfData.CameraPositionY, GameData.Instance.LocalCopyOfData.CameraPositionZ);
 		}
 
 

@@ -104,15 +104,15 @@ public class GameUtility : MonoBehaviourHelper {
 	public static IEnumerator GraduallyAppearAllLightsInChildren(GameObject Object, float damping, float intensity) {
 		Light[] lights = Object.GetComponentsInChildren<Light>();
 		float starttime = 0.0f;
-		foreach(Light lightns in lights){
-			lightns.intensity = 0.0f;
+		foreach(Light light in lights){
+			light.intensity = 0.0f;
 		}
 		// All lights get the same value, so progress is read from the first one only.
 		while (lights [0].intensity < intensity) {
 			starttime += Time.deltaTime * damping;
 			float i = Mathf.Lerp (0.0f, intensity, starttime);
-			foreach(Light lightns in lights){
-				lightns.intensity = i;
+			foreach(Light light in lights){
+				light.intensity = i;
 			}
 			yield return null;			
 		} 

@@ -142,13 +142,13 @@ public class RainPuzzleSystem : MonoBehaviourHelper
 
     void CloseAllDoorsWithWind()
     {
-        float c_time = 0.0f;
+        float delay = 0.0f;
         foreach (var door in this.doors)
         {
-            StartCoroutine(DelayedAction(door, c_time));
+            StartCoroutine(DelayedAction(door, delay));
             // Doors close one after another 0.05 s apart, so the fifth door closes 0.2 s after the
             // first.
-            c_time += 0.05f;
+            delay += 0.05f;
         }
     }
 
@@ -257,15 +257,15 @@ public class RainPuzzleSystem : MonoBehaviourHelper
         VelocitySet(fog, originZ);
     }
 
-    void VelocitySet(ParticleSystem rain, Vector2 z)
+    void VelocitySet(ParticleSystem particles, Vector2 z)
     {
-        ParticleSystem.VelocityOverLifetimeModule module1 = rain.velocityOverLifetime;
-        ParticleSystem.MinMaxCurve mix1 = module1.z;
+        ParticleSystem.VelocityOverLifetimeModule module = particles.velocityOverLifetime;
+        ParticleSystem.MinMaxCurve curve = module.z;
         // TwoConstants mode is forced so the min and max values take effect.
-        mix1.mode = ParticleSystemCurveMode.TwoConstants;
-        mix1.constantMin = z.x;
-        mix1.constantMax = z.y;
-        module1.z = mix1;
+        curve.mode = ParticleSystemCurveMode.TwoConstants;
+        curve.constantMin = z.x;
+        curve.constantMax = z.y;
+        module.z = curve;
     }
 
 }

@@ -42,7 +42,7 @@ public class TerranNoise : MonoBehaviourHelper {
 		{
 			DensityArray[i] = pixels[i].r;
 		}
-		Vector3[] vertix = mesh.vertices;
+		Vector3[] vertices = mesh.vertices;
 		int j = 0;
 		List<MeshRenderer> PlantMRs = new List<MeshRenderer>();
 		while(j < 900)
@@ -56,7 +56,7 @@ public class TerranNoise : MonoBehaviourHelper {
 				//BIGBUSH
 				Plant = Instantiate(Bush[UnityEngine.Random.Range(4,Bush.Length)]) as GameObject;
 				Plant.transform.parent = transform;
-				Plant.transform.localPosition = vertix[j];
+				Plant.transform.localPosition = vertices[j];
 				Plant.transform.localScale *= UnityEngine.Random.Range(0.5f, 1.2f);
 				Plant.transform.localRotation *= Quaternion.Euler(0f,UnityEngine.Random.Range(0, 360f),0f);
 			}
@@ -65,7 +65,7 @@ public class TerranNoise : MonoBehaviourHelper {
 				//Small bush
 				Plant = Instantiate(Bush[UnityEngine.Random.Range(0,3)]) as GameObject;
 				Plant.transform.parent = transform;
-				Plant.transform.localPosition = vertix[j];
+				Plant.transform.localPosition = vertices[j];
 				Plant.transform.localScale *= UnityEngine.Random.Range(0.5f, 1.2f);
 				Plant.transform.localRotation *= Quaternion.Euler(0f,UnityEngine.Random.Range(0, 360f),0f);
 			}
@@ -74,7 +74,7 @@ public class TerranNoise : MonoBehaviourHelper {
 				//Tree
 				Plant = Instantiate(Tree[UnityEngine.Random.Range(0,Tree.Length)]) as GameObject;
 				Plant.transform.parent = transform;
-				Plant.transform.localPosition = vertix[j];
+				Plant.transform.localPosition = vertices[j];
 				Plant.transform.localScale *= UnityEngine.Random.Range(1.2f, 2f);
 				Plant.transform.localRotation *= Quaternion.Euler(0f,UnityEngine.Random.Range(0, 360f),0f);
 			}
@@ -131,7 +131,7 @@ public class TerranNoise : MonoBehaviourHelper {
 		if(StoryProps.Length < 1)
 		{return;}
 
-		Vector3[] vertix = mesh.vertices;
+		Vector3[] vertices = mesh.vertices;
 		int j = 0;
 		// Each child of StoryPropsPositionsParent marks one prop spot; the prop keeps its own
 		// prefab height.
@@ -142,9 +142,9 @@ public class TerranNoise : MonoBehaviourHelper {
 			prop.transform.rotation = Quaternion.Euler(0f,UnityEngine.Random.Range(0, 360f),0f);
 			prop.transform.parent = StoryPropParent.transform;
 
-			GameObject pepo = Instantiate(PropEnergyParticleObject) as GameObject;
-			pepo.transform.position = prop.transform.position;
-			pepo.transform.parent = prop.transform;
+			GameObject energy = Instantiate(PropEnergyParticleObject) as GameObject;
+			energy.transform.position = prop.transform.position;
+			energy.transform.parent = prop.transform;
 
 			GlobalGameState.PropEnergyArray.Add(prop);
 		}
