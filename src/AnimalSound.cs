@@ -10,7 +10,7 @@ public class AnimalSound : MonoBehaviourHelper {
 	/// <summary>
 	/// Plays a random animal clip from its start.
 	/// </summary>
-	public void RestartAnimaSound () {
+	public void RestartAnimalSound () {
 		AudioClip[] clips = GlobalAudioManager.AnimalSounds;
 		Source.Stop ();
 		Source.clip = clips[Random.Range (0, clips.Length)];

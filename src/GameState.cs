@@ -93,7 +93,7 @@ public class GameState : MonoBehaviourHelper {
 
 			CurrentMapID = MapID;
 			StartJourney (DelayLookAtTime);
-			GlobalAudioManager.AnimalSFXSource.RestartAnimaSound ();
+			GlobalAudioManager.AnimalSFXSource.RestartAnimalSound ();
 		}
 	}
 

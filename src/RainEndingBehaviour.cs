@@ -17,7 +17,7 @@ public class RainEndingBehaviour : EndingBehaviour
         float vol = 0.5f;
         GlobalAudioManager.ToggleVolumeDown(vol);
         // Rain, darkening and rain sounds all stop together so the ending plays in quiet.
-        TrunOffPhenomenon();
+        TurnOffPhenomenon();
     }
 
     public override void PlayEnding(int NextStageID)
@@ -68,7 +68,7 @@ public class RainEndingBehaviour : EndingBehaviour
         // Scene 0 is the menu the game returns to.
         Application.LoadLevel(0);
     }
-    void TrunOffPhenomenon()
+    void TurnOffPhenomenon()
     {
         PuzzlePointer.StopDarken();
         PuzzlePointer.StopRaining();

@@ -25,7 +25,7 @@ public class RainPuzzleSystem : MonoBehaviourHelper
     [Space(10)]
     public float DurationLightning = 15.0f;
     public float DurationSoundFX = 3.0f;
-    bool LightiningSoundReady = true;
+    bool LightningSoundReady = true;
     [HideInInspector]
     public bool IsRaining;
 
@@ -52,11 +52,11 @@ public class RainPuzzleSystem : MonoBehaviourHelper
         {
             elapsed = 0.0f;
             ShootLightning();
-            LightiningSoundReady = true;
+            LightningSoundReady = true;
         }
         // The distant boom waits DurationSoundFX seconds after a strike, then is held until the
         // next strike rearms it.
-        if (LightiningSoundReady)
+        if (LightningSoundReady)
         {
             elapsedRaining += Time.deltaTime;
         }
@@ -64,7 +64,7 @@ public class RainPuzzleSystem : MonoBehaviourHelper
         {
             elapsedRaining = 0.0f;
             SFXDistbomb.Play();
-            LightiningSoundReady = false;
+            LightningSoundReady = false;
         }
     }
 
