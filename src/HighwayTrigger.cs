@@ -5,7 +5,7 @@ using System.Collections;
 /// Glowing floor switch; enabling the slide only after the fade-in finishes.
 /// </summary>
 public class HighwayTrigger : MonoBehaviourHelper {
-	private ThirdPersonUserControl CharacterController;
+	private ThirdPersonUserControl CharacterControl;
 	private Material mat;
 	public Light shadowmaker;
 	public Highway HighwayComp;
@@ -16,20 +16,20 @@ public class HighwayTrigger : MonoBehaviourHelper {
 
 	// Use this for initialization
 	void Start () {
-		CharacterController = GlobalGameCharacter.GetComponent<ThirdPersonUserControl> ();
+		CharacterControl = GlobalGameCharacter.GetComponent<ThirdPersonUserControl> ();
 		mat = GetComponent<Renderer> ().material;
 		TriggerSFX = GetComponent<AudioSource> ();
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		if (!CharacterController.InHighwayTrigger) {
+		if (!CharacterControl.InHighwayTrigger) {
 			return;
 		}
 		if (Input.GetKey (KeyCode.A)) {
-			HighwayComp.Move (CharacterController.HighwayTriggerValue * -1.0f);
+			HighwayComp.Move (CharacterControl.HighwayTriggerValue * -1.0f);
 		} else if (Input.GetKey (KeyCode.D)) {
-			HighwayComp.Move (CharacterController.HighwayTriggerValue * -1.0f);
+			HighwayComp.Move (CharacterControl.HighwayTriggerValue * -1.0f);
 		}
 	}
 
@@ -47,7 +47,7 @@ public class HighwayTrigger : MonoBehaviourHelper {
 	void OnTriggerExit (Collider other) {
 		if (other.gameObject.name == "Player") {
 			// Movement stops immediately on exit instead of waiting for the fade-out.
-			CharacterController.InHighwayTrigger = false;
+			CharacterControl.InHighwayTrigger = false;
 			// Short delay so Highway.Update does not restart the sound in the same frame.
 			Invoke ("StopMoveSound", 0.1f);
 			StopAllCoroutines ();
@@ -85,9 +85,9 @@ public class HighwayTrigger : MonoBehaviourHelper {
 		if (activate) {
 			// Reached only if the coroutine was not stopped, so leaving early keeps the slide
 			// disabled.
-			CharacterController.InHighwayTrigger = true;
+			CharacterControl.InHighwayTrigger = true;
 		} else {
-			CharacterController.InHighwayTrigger = false;
+			CharacterControl.InHighwayTrigger = false;
 		}
 	}
 }

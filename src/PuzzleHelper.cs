@@ -25,28 +25,27 @@ public class PuzzleHelper : MonoBehaviourHelper
         }
         float distance = Vector3.Distance(System.transform.position, GlobalGameCharacter.transform.position);
 
-        // Flag names are swapped: IsDarken guards the rain within 10 units, IsRaining guards the
-        // darkening within 30 units.
-        if (distance < 10.0f && !IsDarken)
+        // Rain within 10 units, darkening within 30 units.
+        if (distance < 10.0f && !IsRaining)
         {
             System.StartRaining();
-            this.IsDarken = true;
-        }
-        else if (distance > 10.0f && this.IsDarken)
-        {
-            System.StopRaining();
-            this.IsDarken = false;
-        }
-
-        if (distance < 30.0f && !IsRaining)
-        {
-            System.StartDarken();
             this.IsRaining = true;
         }
-        else if (distance > 30.0f && this.IsRaining)
+        else if (distance > 10.0f && this.IsRaining)
+        {
+            System.StopRaining();
+            this.IsRaining = false;
+        }
+
+        if (distance < 30.0f && !IsDarken)
+        {
+            System.StartDarken();
+            this.IsDarken = true;
+        }
+        else if (distance > 30.0f && this.IsDarken)
         {
             System.StopDarken();
-            this.IsRaining = false;
+            this.IsDarken = false;
         }
     }
 }

@@ -30,7 +30,7 @@ public class RainPuzzleSystem : MonoBehaviourHelper
     public bool IsRaining;
 
     private float elapsed = 0.0f;
-    private float elapsedRaining = 0.0f;
+    private float elapsedSoundFX = 0.0f;
 
     Animator GlobalLightAnim;
     Animator CharacterAnim;
@@ -58,11 +58,11 @@ public class RainPuzzleSystem : MonoBehaviourHelper
         // next strike rearms it.
         if (LightningSoundReady)
         {
-            elapsedRaining += Time.deltaTime;
+            elapsedSoundFX += Time.deltaTime;
         }
-        if (elapsedRaining > DurationSoundFX && IsRaining)
+        if (elapsedSoundFX > DurationSoundFX && IsRaining)
         {
-            elapsedRaining = 0.0f;
+            elapsedSoundFX = 0.0f;
             SFXDistbomb.Play();
             LightningSoundReady = false;
         }
