@@ -155,14 +155,14 @@ public class AudioManager : MonoBehaviour {
     /// </summary>
     IEnumerator VolumeUpSmoothRoutine(AudioSource audio, float damping, float target)
     {
-        float starttime = 0f;
+        float progress = 0f;
         float startvolume = audio.volume;
         // If the source already starts at or above the target, no frames pass and the volume is
         // set straight to the target.
         while (audio.volume < target)
         {
-            starttime += Time.deltaTime * damping;
-            float i = Mathf.Lerp(startvolume, target, starttime);
+            progress += Time.deltaTime * damping;
+            float i = Mathf.Lerp(startvolume, target, progress);
             audio.volume = i;
             yield return null;
         }
@@ -171,13 +171,13 @@ public class AudioManager : MonoBehaviour {
     }
     IEnumerator VolumeDownSmoothRoutine(AudioSource audio, float damping, float target)
     {
-        float starttime = 0f;
+        float progress = 0f;
         float startvolume = audio.volume;
         // Mirror of the fade up.
         while (audio.volume > target)
         {
-            starttime += Time.deltaTime * damping;
-            float i = Mathf.Lerp(startvolume, target, starttime);
+            progress += Time.deltaTime * damping;
+            float i = Mathf.Lerp(startvolume, target, progress);
             audio.volume = i;
             yield return null;
         }

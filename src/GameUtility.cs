@@ -42,12 +42,12 @@ public class GameUtility : MonoBehaviourHelper {
 
 	public static IEnumerator GraduallyDisappearOpacity(GameObject Object, float damping) {
 		Material material = Object.GetComponent<Renderer> ().material;
-		float startime = 0.0f;
-		// Mathf.Lerp clamps t to 0..1, so the loop ends once startime reaches 1. With damping 2
+		float progress = 0.0f;
+		// Mathf.Lerp clamps t to 0..1, so the loop ends once progress reaches 1. With damping 2
 		// that takes about 0.5 s.
 		while (material.GetFloat("_Opacity") > 0.0f) {
-			startime += Time.deltaTime * damping;
-			float val = Mathf.Lerp (1.0f, 0.0f, startime);
+			progress += Time.deltaTime * damping;
+			float val = Mathf.Lerp (1.0f, 0.0f, progress);
 			material.SetFloat("_Opacity", val);
 			yield return null;			
 		} 
@@ -55,11 +55,11 @@ public class GameUtility : MonoBehaviourHelper {
 
 	public static IEnumerator GraduallyDisappearOneLight(GameObject Object, float damping) {
 		Light light = Object.GetComponent<Light> ();
-		float starttime = 0.0f;
+		float progress = 0.0f;
 		float intensity = light.intensity;
 		while (light.intensity > 0.0f) {
-			starttime += Time.deltaTime * damping;
-			float i = Mathf.Lerp (intensity, 0.0f, starttime);
+			progress += Time.deltaTime * damping;
+			float i = Mathf.Lerp (intensity, 0.0f, progress);
 			light.intensity = i;
 			yield return null;			
 		} 
@@ -67,12 +67,12 @@ public class GameUtility : MonoBehaviourHelper {
 
 	public static IEnumerator GraduallyDisappearOneLightInChildren(GameObject Object, float damping) {
 		Light light = Object.GetComponentInChildren<Light> ();
-		float startime = 0.0f;
+		float progress = 0.0f;
 		// Multiplies the current intensity by a factor falling from 1 to 0, so the light dims
-		// faster than a straight line. It reaches 0 once startime reaches 1.
+		// faster than a straight line. It reaches 0 once progress reaches 1.
 		while (light && light.intensity > 0.0f) {
-			startime += Time.deltaTime * damping;
-			float val = Mathf.Lerp (1.0f, 0.0f, startime);
+			progress += Time.deltaTime * damping;
+			float val = Mathf.Lerp (1.0f, 0.0f, progress);
 			light.intensity *= val;
 			yield return null;			
 		} 
@@ -80,10 +80,10 @@ public class GameUtility : MonoBehaviourHelper {
 
 	public static IEnumerator GraduallyDisappearOneLightInChildrenNocheck(GameObject Object, float damping) {
 		Light light = Object.GetComponentInChildren<Light> ();
-		float startime = 0.0f;
+		float progress = 0.0f;
 		while (light.intensity > 0.0f) {
-			startime += Time.deltaTime * damping;
-			float val = Mathf.Lerp (1.0f, 0.0f, startime);
+			progress += Time.deltaTime * damping;
+			float val = Mathf.Lerp (1.0f, 0.0f, progress);
 			light.intensity *= val;
 			yield return null;			
 		} 
@@ -91,11 +91,11 @@ public class GameUtility : MonoBehaviourHelper {
 
 	public static IEnumerator GraduallyAppearOneLightInChildren(GameObject Object, float damping, float intensity) {
 		Light light = Object.GetComponentInChildren<Light> ();
-		float starttime = 0.0f;
+		float progress = 0.0f;
 		light.intensity = 0.0f;
 		while (light.intensity < intensity) {
-			starttime += Time.deltaTime * damping;
-			float i = Mathf.Lerp (0.0f, intensity, starttime);
+			progress += Time.deltaTime * damping;
+			float i = Mathf.Lerp (0.0f, intensity, progress);
 			light.intensity = i;
 			yield return null;			
 		} 
@@ -103,14 +103,14 @@ public class GameUtility : MonoBehaviourHelper {
 
 	public static IEnumerator GraduallyAppearAllLightsInChildren(GameObject Object, float damping, float intensity) {
 		Light[] lights = Object.GetComponentsInChildren<Light>();
-		float starttime = 0.0f;
+		float progress = 0.0f;
 		foreach(Light light in lights){
 			light.intensity = 0.0f;
 		}
-		// All lights get the same value, so progress is read from the first one only.
+		// All lights get the same value, so the first one alone shows how far the fade is.
 		while (lights [0].intensity < intensity) {
-			starttime += Time.deltaTime * damping;
-			float i = Mathf.Lerp (0.0f, intensity, starttime);
+			progress += Time.deltaTime * damping;
+			float i = Mathf.Lerp (0.0f, intensity, progress);
 			foreach(Light light in lights){
 				light.intensity = i;
 			}

@@ -151,13 +151,13 @@ public class MenDoorController : OpenableObject
     IEnumerator GraduallyDisappearOpacity(GameObject Object, float damping)
     {
         Material material = Object.GetComponent<Renderer>().material;
-        float startime = 0.0f;
+        float progress = 0.0f;
         // Fades by damping per second, so 0.7 takes about 1.4 s; the object is destroyed once
         // opacity reaches 0.
         while (material.GetFloat("_Opacity") > 0.0f)
         {
-            startime += Time.deltaTime * damping;
-            float val = Mathf.Lerp(1.0f, 0.0f, startime);
+            progress += Time.deltaTime * damping;
+            float val = Mathf.Lerp(1.0f, 0.0f, progress);
             material.SetFloat("_Opacity", val);
             yield return null;
         }

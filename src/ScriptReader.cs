@@ -124,14 +124,14 @@ public class ScriptReader : MonoBehaviour
 
 	private IEnumerator VolumeSmoothRoutine(AudioSource audio,float damping,float target)
 	{
-		float starttime = 0;
+		float progress = 0;
 		float startVolume = audio.volume;
 		while (audio.volume > target)
 		{
 			// With damping 0.5 the lerp factor reaches 1 after about 2 seconds of frames, so
 			// volume hits the target then.
-			starttime += Time.deltaTime * damping;
-			float i = Mathf.Lerp(startVolume, target, starttime);
+			progress += Time.deltaTime * damping;
+			float i = Mathf.Lerp(startVolume, target, progress);
 			audio.volume = i;
 			yield return null;
 		}

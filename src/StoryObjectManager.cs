@@ -25,12 +25,12 @@ public class StoryObjectManager : MonoBehaviour {
     /// </summary>
     public IEnumerator GraduallyDisappearAudio(float damping)
     {
-        float startime = 0f;
+        float progress = 0f;
         float startvolume = audio.volume;
         while (audio.volume > 0f)
         {
-            startime += Time.deltaTime * damping;
-            float val = Mathf.Lerp(startvolume, 0f, startime);
+            progress += Time.deltaTime * damping;
+            float val = Mathf.Lerp(startvolume, 0f, progress);
             audio.volume = val;
 
             yield return null;
