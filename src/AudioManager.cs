@@ -162,8 +162,7 @@ public class AudioManager : MonoBehaviour {
         while (audio.volume < target)
         {
             progress += Time.deltaTime * damping;
-            float i = Mathf.Lerp(startvolume, target, progress);
-            audio.volume = i;
+            audio.volume = Mathf.Lerp(startvolume, target, progress);
             yield return null;
         }
         // Snaps to the exact target so that rounding in the lerp leaves no small remainder.
@@ -177,8 +176,7 @@ public class AudioManager : MonoBehaviour {
         while (audio.volume > target)
         {
             progress += Time.deltaTime * damping;
-            float i = Mathf.Lerp(startvolume, target, progress);
-            audio.volume = i;
+            audio.volume = Mathf.Lerp(startvolume, target, progress);
             yield return null;
         }
         audio.volume = target;

@@ -106,14 +106,13 @@ public class CameraFollow : MonoBehaviourHelper
 
     IEnumerator AnimateSmooth()
     {
-        float OriginalSmooth = DefaultSmooth;
         Smooth = 0;
         float i = 0.0f;
-        // Only ends once the lerp reaches OriginalSmooth; if DampingValue is 0, this never
+        // Only ends once the lerp reaches DefaultSmooth; if DampingValue is 0, this never
         // progresses.
-        while (Smooth < OriginalSmooth)
+        while (Smooth < DefaultSmooth)
         {
-            Smooth = Mathf.Lerp(0, OriginalSmooth, i);
+            Smooth = Mathf.Lerp(0, DefaultSmooth, i);
             i += Time.deltaTime * DampingValue;
             yield return null;
         }

@@ -47,8 +47,7 @@ public class GameUtility : MonoBehaviourHelper {
 		// that takes about 0.5 s.
 		while (material.GetFloat("_Opacity") > 0.0f) {
 			progress += Time.deltaTime * damping;
-			float val = Mathf.Lerp (1.0f, 0.0f, progress);
-			material.SetFloat("_Opacity", val);
+			material.SetFloat("_Opacity", Mathf.Lerp (1.0f, 0.0f, progress));
 			yield return null;			
 		} 
 	}
@@ -59,8 +58,7 @@ public class GameUtility : MonoBehaviourHelper {
 		float intensity = light.intensity;
 		while (light.intensity > 0.0f) {
 			progress += Time.deltaTime * damping;
-			float i = Mathf.Lerp (intensity, 0.0f, progress);
-			light.intensity = i;
+			light.intensity = Mathf.Lerp (intensity, 0.0f, progress);
 			yield return null;			
 		} 
 	}
@@ -72,8 +70,7 @@ public class GameUtility : MonoBehaviourHelper {
 		// faster than a straight line. It reaches 0 once progress reaches 1.
 		while (light && light.intensity > 0.0f) {
 			progress += Time.deltaTime * damping;
-			float val = Mathf.Lerp (1.0f, 0.0f, progress);
-			light.intensity *= val;
+			light.intensity *= Mathf.Lerp (1.0f, 0.0f, progress);
 			yield return null;			
 		} 
 	}
@@ -83,8 +80,7 @@ public class GameUtility : MonoBehaviourHelper {
 		float progress = 0.0f;
 		while (light.intensity > 0.0f) {
 			progress += Time.deltaTime * damping;
-			float val = Mathf.Lerp (1.0f, 0.0f, progress);
-			light.intensity *= val;
+			light.intensity *= Mathf.Lerp (1.0f, 0.0f, progress);
 			yield return null;			
 		} 
 	}
@@ -95,8 +91,7 @@ public class GameUtility : MonoBehaviourHelper {
 		light.intensity = 0.0f;
 		while (light.intensity < intensity) {
 			progress += Time.deltaTime * damping;
-			float i = Mathf.Lerp (0.0f, intensity, progress);
-			light.intensity = i;
+			light.intensity = Mathf.Lerp (0.0f, intensity, progress);
 			yield return null;			
 		} 
 	}
@@ -110,9 +105,9 @@ public class GameUtility : MonoBehaviourHelper {
 		// All lights get the same value, so the first one alone shows how far the fade is.
 		while (lights [0].intensity < intensity) {
 			progress += Time.deltaTime * damping;
-			float i = Mathf.Lerp (0.0f, intensity, progress);
+			float value = Mathf.Lerp (0.0f, intensity, progress);
 			foreach(Light light in lights){
-				light.intensity = i;
+				light.intensity = value;
 			}
 			yield return null;			
 		} 

@@ -157,8 +157,7 @@ public class MenDoorController : OpenableObject
         while (material.GetFloat("_Opacity") > 0.0f)
         {
             progress += Time.deltaTime * damping;
-            float val = Mathf.Lerp(1.0f, 0.0f, progress);
-            material.SetFloat("_Opacity", val);
+            material.SetFloat("_Opacity", Mathf.Lerp(1.0f, 0.0f, progress));
             yield return null;
         }
 

@@ -14,8 +14,7 @@ public class RainEndingBehaviour : EndingBehaviour
         // target.
         Invoke("LightOnDoor0", 1.0f);
         GlobalCamera.LookAtObjectAndComeback(EndingCameraTarget, 0.5f, 4.2f);
-        float vol = 0.5f;
-        GlobalAudioManager.ToggleVolumeDown(vol);
+        GlobalAudioManager.ToggleVolumeDown(0.5f);
         // Rain, darkening and rain sounds all stop together so the ending plays in quiet.
         TurnOffPhenomenon();
     }

@@ -240,7 +240,6 @@ public class RainPuzzleSystem : MonoBehaviourHelper
     IEnumerator BlowWindToStaticFX(ParticleSystem fog, float duration, float magnitude)
     {
         float elapsed = 0.0f;
-        ParticleSystem.VelocityOverLifetimeModule module = fog.velocityOverLifetime;
         // Static effects return to zero Z velocity, whatever they had before.
         Vector2 originZ = new Vector2(0.0f, 0.0f);
         while (elapsed < duration)

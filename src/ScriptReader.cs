@@ -131,8 +131,7 @@ public class ScriptReader : MonoBehaviour
 			// With damping 0.5 the lerp factor reaches 1 after about 2 seconds of frames, so
 			// volume hits the target then.
 			progress += Time.deltaTime * damping;
-			float i = Mathf.Lerp(startVolume, target, progress);
-			audio.volume = i;
+			audio.volume = Mathf.Lerp(startVolume, target, progress);
 			yield return null;
 		}
 		audio.volume = target;

@@ -30,8 +30,7 @@ public class StoryObjectManager : MonoBehaviour {
         while (audio.volume > 0f)
         {
             progress += Time.deltaTime * damping;
-            float val = Mathf.Lerp(startvolume, 0f, progress);
-            audio.volume = val;
+            audio.volume = Mathf.Lerp(startvolume, 0f, progress);
 
             yield return null;
         }
