@@ -112,7 +112,7 @@ public class GroundGenerator : MonoBehaviourHelper {
 		{
 			MapObject = GeneralPool.GetAsset();
 			MapObject.transform.position = Position;
-			MapObject.GetComponentInChildren<TerranNoise>().GetPropsIn(Mathf.FloorToInt(Position.z / 40f));
+			MapObject.GetComponentInChildren<TerranNoise>().GetPropsIn(Mathf.FloorToInt(Position.z / Size));
 #if UNITY_EDITOR
 			Debug.Log("GetGroundAt : General " + PID + " at Z " + Position.z);
 #endif

@@ -45,7 +45,7 @@ public class TerranNoise : MonoBehaviourHelper {
 		Vector3[] vertices = mesh.vertices;
 		int j = 0;
 		List<MeshRenderer> PlantMRs = new List<MeshRenderer>();
-		while(j < 900)
+		while(j < DensityArray.Length)
 		{
 			GameObject Plant = null;
 			// Red value bands choose the plant: above TreeThreshold gives a tree,
@@ -54,7 +54,7 @@ public class TerranNoise : MonoBehaviourHelper {
 			if(DensityArray[j] <= BushThresholdHigh && DensityArray[j] > BushThresholdLow)
 			{
 				//BIGBUSH
-				Plant = Instantiate(Bush[UnityEngine.Random.Range(4,Bush.Length)]) as GameObject;
+				Plant = Instantiate(Bush[UnityEngine.Random.Range(4,Bush.Length)]);
 				Plant.transform.parent = transform;
 				Plant.transform.localPosition = vertices[j];
 				Plant.transform.localScale *= UnityEngine.Random.Range(0.5f, 1.2f);
@@ -63,7 +63,7 @@ public class TerranNoise : MonoBehaviourHelper {
 			else if(DensityArray[j] <= TreeThreshold && DensityArray[j] > BushThresholdHigh)
 			{
 				//Small bush
-				Plant = Instantiate(Bush[UnityEngine.Random.Range(0,3)]) as GameObject;
+				Plant = Instantiate(Bush[UnityEngine.Random.Range(0,3)]);
 				Plant.transform.parent = transform;
 				Plant.transform.localPosition = vertices[j];
 				Plant.transform.localScale *= UnityEngine.Random.Range(0.5f, 1.2f);
@@ -72,7 +72,7 @@ public class TerranNoise : MonoBehaviourHelper {
 			else if(DensityArray[j] <= 1f && DensityArray[j] > TreeThreshold)
 			{
 				//Tree
-				Plant = Instantiate(Tree[UnityEngine.Random.Range(0,Tree.Length)]) as GameObject;
+				Plant = Instantiate(Tree[UnityEngine.Random.Range(0,Tree.Length)]);
 				Plant.transform.parent = transform;
 				Plant.transform.localPosition = vertices[j];
 				Plant.transform.localScale *= UnityEngine.Random.Range(1.2f, 2f);
@@ -89,7 +89,7 @@ public class TerranNoise : MonoBehaviourHelper {
 		
 		if(FlockCtrl)
 		{
-			GameObject f = Instantiate(FlockCtrl) as GameObject;
+			GameObject f = Instantiate(FlockCtrl);
 			f.transform.parent = transform;
 			f.transform.position = gameObject.transform.position;
 			GlobalGroundGenerator.FlockButterflies.Add (f.GetComponent<FlockController>());
@@ -131,18 +131,16 @@ public class TerranNoise : MonoBehaviourHelper {
 		if(StoryProps.Length < 1)
 		{return;}
 
-		Vector3[] vertices = mesh.vertices;
-		int j = 0;
 		// Each child of StoryPropsPositionsParent marks one prop spot; the prop keeps its own
 		// prefab height.
 		foreach (Transform c in StoryPropsPositionsParent.transform) 
 		{
-			GameObject prop = Instantiate(StoryProps[UnityEngine.Random.Range(0,StoryProps.Length)]) as GameObject;
+			GameObject prop = Instantiate(StoryProps[UnityEngine.Random.Range(0,StoryProps.Length)]);
 			prop.transform.position = new Vector3(c.position.x,prop.transform.position.y,c.position.z);
 			prop.transform.rotation = Quaternion.Euler(0f,UnityEngine.Random.Range(0, 360f),0f);
 			prop.transform.parent = StoryPropParent.transform;
 
-			GameObject energy = Instantiate(PropEnergyParticleObject) as GameObject;
+			GameObject energy = Instantiate(PropEnergyParticleObject);
 			energy.transform.position = prop.transform.position;
 			energy.transform.parent = prop.transform;
 
