@@ -48,7 +48,7 @@ public class GameState : MonoBehaviourHelper {
 		}
 
 		if (GameData.Instance && GameData.Instance.IsDataLoaded) {
-			Vector3 offset = new Vector3 (0.0f, 0.0f, 0.0f);
+			Vector3 offset = Vector3.zero;
 			// In puzzle debugging, the saved positions are offset from the current event's
 			// position, moved back 60 units on z.
 			if (GameData.Instance.DebuggingPuzzle) {
@@ -86,8 +86,6 @@ public class GameState : MonoBehaviourHelper {
 			GlobalPuzzleData.EventInfos [CurrentMapID].State = MapState.Beated;
 			if(GameData.Instance) {
 				GameData.Instance.CurrentProgressID = MapID;
-			}
-			if (GameData.Instance) {
 				GameData.Instance.SaveData ();
 			}
 
@@ -106,7 +104,7 @@ public class GameState : MonoBehaviourHelper {
 		if (CurrentMapID == 4 || CurrentMapID == 14) {
 			CurrentPlaceBound = EventData.GetEventPlaceBound (GlobalPuzzleData.EventInfos [CurrentMapID].Coord, 0.27f);
 		} else {
-			CurrentPlaceBound = EventData.GetEventPlaceBound (GlobalPuzzleData.EventInfos [CurrentMapID].Coord, GlobalGameState.CurrentAreaRatio);
+			CurrentPlaceBound = EventData.GetEventPlaceBound (GlobalPuzzleData.EventInfos [CurrentMapID].Coord, CurrentAreaRatio);
 		}
 			
 		GlobalGhostGirl.StartPointing (DelayLookAtTime);

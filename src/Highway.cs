@@ -59,7 +59,7 @@ public class Highway : MonoBehaviourHelper {
 				foreach(OpenableObject obj in GroundOwner.Openables){
 					// Moves the parent, not the door, so the door's own open animation stays
 					// independent of sliding.
-					obj.gameObject.transform.parent.transform.position += new Vector3(0f, 0f, movement);
+					obj.transform.parent.position += new Vector3(0f, 0f, movement);
 				}
 			}
 		}

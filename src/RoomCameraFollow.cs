@@ -35,7 +35,7 @@ public class RoomCameraFollow : MonoBehaviour
             else
             {
                 _myTransform.rotation = Quaternion.FromToRotation(Vector3.forward,
-                    ((new Vector3(target.position.x, target.position.y, target.position.z)) - _myTransform.position).normalized);
+                    (target.position - _myTransform.position).normalized);
 
                 float distance = Vector3.Distance(target.position, _myTransform.position);
                 if (distance < minDistance)
