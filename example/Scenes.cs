@@ -192,7 +192,7 @@ public static class Scenes
             story.DynamicText1 = message.AddComponent<Text>();
             story.DynamicImage1 = Obj(name + "MessageImage", panel, active: false).AddComponent<Image>();
             story.IAMIndicator = Obj(name + "Indicator").AddComponent<InterfaceAnimManager>();
-            story.IAMIndicator.currentState = CSFHIAnimableState.Appeared;
+            story.IAMIndicator.currentState = CSFHIAnimableState.appeared;
             Obj(name + "IndicatorIcon", story.IAMIndicator.gameObject).AddComponent<Image>();
             return story;
         }

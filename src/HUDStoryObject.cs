@@ -139,7 +139,7 @@ public class HUDStoryObject : StoryObject
             currTime += Time.deltaTime;
             if (currTime > maxtime)
             {
-                if (IAM.currentState == CSFHIAnimableState.Appeared)
+                if (IAM.currentState == CSFHIAnimableState.appeared)
                 {
                     IAM.startDisappear(false);
                     IAMIndicator.startAppear(false);

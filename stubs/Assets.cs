@@ -2,15 +2,15 @@
 // panel animator, the camera glitch image effect and the bird flock.
 using UnityEngine;
 
-public enum CSFHIAnimableState { Disappeared, Appeared }
+public enum CSFHIAnimableState { disappeared, appeared }
 
 /// <summary>HUD panel: appearing shows its children, disappearing hides them.</summary>
 public class InterfaceAnimManager : MonoBehaviour
 {
-    public CSFHIAnimableState currentState = CSFHIAnimableState.Disappeared;
+    public CSFHIAnimableState currentState = CSFHIAnimableState.disappeared;
 
-    public void startAppear(bool instant) { Show(true); currentState = CSFHIAnimableState.Appeared; }
-    public void startDisappear(bool instant) { Show(false); currentState = CSFHIAnimableState.Disappeared; }
+    public void startAppear(bool instant) { Show(true); currentState = CSFHIAnimableState.appeared; }
+    public void startDisappear(bool instant) { Show(false); currentState = CSFHIAnimableState.disappeared; }
 
     void Show(bool visible)
     {

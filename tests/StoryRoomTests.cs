@@ -25,12 +25,12 @@ public class StoryRoomTests : GameTest
 
         Play("goto Desk\npress Space");
         Assert.True(Get<HUDStoryObject>("Desk").IsCompleted);
-        Assert.Equal(CSFHIAnimableState.Appeared, Get<InterfaceAnimManager>("DeskPanel").currentState);
+        Assert.Equal(CSFHIAnimableState.appeared, Get<InterfaceAnimManager>("DeskPanel").currentState);
         // Leaving hides the panel after 0.75 s.
         Play("goto 0 0\nwait 0.5");
-        Assert.Equal(CSFHIAnimableState.Appeared, Get<InterfaceAnimManager>("DeskPanel").currentState);
+        Assert.Equal(CSFHIAnimableState.appeared, Get<InterfaceAnimManager>("DeskPanel").currentState);
         Play("wait 0.5");
-        Assert.Equal(CSFHIAnimableState.Disappeared, Get<InterfaceAnimManager>("DeskPanel").currentState);
+        Assert.Equal(CSFHIAnimableState.disappeared, Get<InterfaceAnimManager>("DeskPanel").currentState);
 
         Play("goto Window\npress Space\ngoto Bed\npress Space");
         Text message = Get<Text>("BedMessage");
